@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SizeLandscapePanels : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}
