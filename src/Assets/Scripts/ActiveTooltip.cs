@@ -1,0 +1,8 @@
+public enum ActiveTooltip
+{
+    none,
+    upgrade1,
+    upgrade2,
+    upgrade3,
+    network
+}

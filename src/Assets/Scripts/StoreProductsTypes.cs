@@ -1,0 +1,9 @@
+public enum StoreProductsTypes
+{
+    TapperBoost,
+    PostBoost,
+    CMBoost,
+    TapperUpdate,
+    PostUpdate,
+    CMUpdate
+}

@@ -1,0 +1,9 @@
+public enum BoosterType
+{
+    Tapper,
+    TapperPremium,
+    Followers,
+    FollowersPremium,
+    Managers,
+    ManagersPremium
+}

@@ -1,0 +1,5 @@
+public enum Border
+{
+    Left,
+    Right
+}

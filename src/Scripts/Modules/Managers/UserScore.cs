@@ -1,0 +1,6 @@
+public class UserScore
+{
+    public string ID;
+    public string name;
+    public double score;
+}
