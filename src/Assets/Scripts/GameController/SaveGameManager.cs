@@ -30,6 +30,7 @@ public class SaveGameManager : MonoBehaviourSingleton<SaveGameManager> {
                 savedGame = false;
                 savedGameTime = 0;
                 PlayerPrefs.DeleteAll();
+                initialLoadCompleted = false;
             }
         }
 
@@ -76,6 +77,7 @@ public class SaveGameManager : MonoBehaviourSingleton<SaveGameManager> {
 
             //global saves
             PlayerPrefs.SetInt("savedGame", 1);
+            savedGame = true;
             PlayerPrefs.SetString("gender", MonoBehaviourSingleton<GameManager>.Instance.gender.ToString());
             PlayerPrefs.SetString("namePlayer", MonoBehaviourSingleton<GameManager>.Instance.namePlayer);
             PlayerPrefs.SetString("followers", MonoBehaviourSingleton<GameManager>.Instance.followers.ToString());
@@ -197,6 +199,12 @@ public class SaveGameManager : MonoBehaviourSingleton<SaveGameManager> {
                 Debug.Log("Loading social network " + socialNetwork.socialNetworkName);
                 socialNetwork.socialNetworkDiscovered = false;
                 socialNetwork.socialNetworkActive = false;
+                if (socialNetwork.GetComponent<CanvasGroup>() == null)
+                {
+                    socialNetwork.gameObject.AddComponent<CanvasGroup>();
+                }
+                socialNetwork.StopAllCoroutines();
+                socialNetwork.isAutoClickRunning = false;
 
                 if (firstSocialNetwork)
                 {
