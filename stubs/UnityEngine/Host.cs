@@ -34,7 +34,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
         static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
         static Mode mode = Mode.Play;
         static int pendingScene = -1;
         internal static readonly List<Object> pendingDestroy = new List<Object>();
@@ -195,7 +195,7 @@ namespace UnityEngine
             {
                 Tick();
             }
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in live)
             {
                 if (b.started && !b.destroyed && b.isActiveAndEnabled)
                 {
@@ -432,7 +432,7 @@ namespace UnityEngine
 
         static MethodInfo Method(Type type, string name, bool withArgument = false)
         {
-            string key = type.FullName + "." + name + withArgument;
+            (Type, string, bool) key = (type, name, withArgument);
             MethodInfo found;
             if (!methods.TryGetValue(key, out found))
             {
@@ -466,7 +466,7 @@ namespace UnityEngine
         static object Invoke(object target, MethodInfo m, object arg)
         {
             ParameterInfo[] ps = m.GetParameters();
-            object[] args = ps.Select((p, i) => i == 0 && arg != null ? Convert(arg, p.ParameterType) : p.HasDefaultValue ? p.DefaultValue : null).ToArray();
+            object[] args = ps.Length == 0 ? null : ps.Select((p, i) => i == 0 && arg != null ? Convert(arg, p.ParameterType) : p.HasDefaultValue ? p.DefaultValue : null).ToArray();
             try
             {
                 return m.Invoke(target, args);

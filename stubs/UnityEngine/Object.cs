@@ -177,12 +177,19 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            return components.OfType<T>().FirstOrDefault(c => !((Component)(object)c).destroyed);
+            return (T)(object)GetComponent(typeof(T));
         }
 
         public Component GetComponent(Type type)
         {
-            return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
+            foreach (Component c in components)
+            {
+                if (type.IsInstanceOfType(c) && !c.destroyed)
+                {
+                    return c;
+                }
+            }
+            return null;
         }
 
         public T[] GetComponents<T>()
