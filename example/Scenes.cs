@@ -222,7 +222,7 @@ public static class Scenes
         Btn("LeaderboardsButton" + p, o, shops, "Leaderboards", null, "Leaderboards");
         Btn("RestoreButton" + p, o, shops, "RestorePurchases", null, "Restore purchases");
         Btn("CloseOptions" + p, o, shops, "CloseMenu", null, "Close");
-        CredtisController credits1 = Credits("Credits1", o, "Trending Pharaoh, a game by Ixrelia");
+        CredtisController credits1 = Credits("Credits1", o, "Trending Pharaoh");
         CredtisController credits2 = Credits("Credits2", o, "Thanks for playing!");
         credits1.other = (RectTransform)credits2.transform;
         credits2.other = (RectTransform)credits1.transform;

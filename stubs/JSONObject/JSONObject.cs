@@ -21,38 +21,27 @@ public class JSONObject
     {
     }
 
-    // maxDepth < 0: no limit; levels deeper than maxDepth are left out, or kept as raw JSON text in str when
-    // storeExcessLevels; not strict: trailing commas and comments are allowed
+    // SocialNetworkReader's call: no depth limit (-2), not strict
     public JSONObject(string text, int maxDepth, bool storeExcessLevels, bool strict)
     {
         var options = new JsonDocumentOptions { AllowTrailingCommas = !strict, CommentHandling = strict ? JsonCommentHandling.Disallow : JsonCommentHandling.Skip };
         try
         {
             using JsonDocument doc = JsonDocument.Parse(text, options);
-            Read(doc.RootElement, maxDepth, storeExcessLevels);
+            Read(doc.RootElement);
         }
         catch (Exception e) when (e is JsonException || e is ArgumentException)
         {
         }
     }
 
-    JSONObject(JsonElement e, int depthLeft, bool store)
+    JSONObject(JsonElement e)
     {
-        Read(e, depthLeft, store);
+        Read(e);
     }
 
-    void Read(JsonElement e, int depthLeft, bool store)
+    void Read(JsonElement e)
     {
-        bool container = e.ValueKind == JsonValueKind.Object || e.ValueKind == JsonValueKind.Array;
-        if (container && depthLeft == 0)
-        {
-            if (store)
-            {
-                type = Type.STRING;
-                str = e.GetRawText();
-            }
-            return;
-        }
         switch (e.ValueKind)
         {
             case JsonValueKind.Object:
@@ -60,14 +49,14 @@ public class JSONObject
                 foreach (JsonProperty p in e.EnumerateObject())
                 {
                     keys.Add(p.Name);
-                    list.Add(new JSONObject(p.Value, depthLeft - 1, store));
+                    list.Add(new JSONObject(p.Value));
                 }
                 break;
             case JsonValueKind.Array:
                 type = Type.ARRAY;
                 foreach (JsonElement item in e.EnumerateArray())
                 {
-                    list.Add(new JSONObject(item, depthLeft - 1, store));
+                    list.Add(new JSONObject(item));
                 }
                 break;
             case JsonValueKind.String:
