@@ -40,10 +40,8 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         internal static Vector3 Unscale(Vector3 a, Vector3 b) { return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z); }
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
@@ -139,19 +137,14 @@ namespace UnityEngine
     public static class Mathf
     {
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-        public static float Abs(float f) { return Math.Abs(f); }
-        public static float Clamp01(float f) { return Math.Max(0f, Math.Min(1f, f)); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
     }
 
     public static class Random
     {
-        static System.Random random = new System.Random();
+        static readonly System.Random random = new System.Random();
 
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-        public static float value { get { return (float)random.NextDouble(); } }
-        public static void InitState(int seed) { random = new System.Random(seed); }
     }
 
     public static class Debug
@@ -173,14 +166,12 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
         internal static void Advance(float seconds)
         {
             frameCount++;
-            unscaledDeltaTime = seconds;
             unscaledTime += seconds;
             deltaTime = seconds * timeScale;
             time += deltaTime;
@@ -188,7 +179,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
+            time = deltaTime = unscaledTime = 0f;
             frameCount = 0;
             timeScale = 1f;
         }
@@ -280,13 +271,10 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0) { JsonElement v; return Values.TryGetValue(key, out v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { JsonElement v; return Values.TryGetValue(key, out v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { JsonElement v; return Values.TryGetValue(key, out v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { dirty |= Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); dirty = true; }
 
         public static void Save()

@@ -23,13 +23,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-
-        public void Play()
-        {
-            PlayOneShot(clip);
-        }
-
         public void PlayOneShot(AudioClip shot)
         {
             Debug.Log("AudioSource: play " + (shot == null ? "nothing" : shot.name));

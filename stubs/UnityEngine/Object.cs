@@ -299,16 +299,6 @@ namespace UnityEngine
         {
             Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Time.time + time });
         }
-
-        public void CancelInvoke()
-        {
-            Host.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Host.invokes.Any(i => ReferenceEquals(i.owner, this) && i.method == methodName);
-        }
     }
 
     public class Transform : Component, IEnumerable
@@ -321,8 +311,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Vector3 localEulerAngles { get { return m_LocalEulerAngles; } set { m_LocalEulerAngles = value; } }
-        public Vector3 eulerAngles { get { return ReferenceEquals(parent, null) ? m_LocalEulerAngles : parent.eulerAngles + m_LocalEulerAngles; } }
         public Transform root { get { return ReferenceEquals(parent, null) ? this : parent.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
@@ -386,12 +374,6 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers)
         {
             m_LocalEulerAngles += eulers;
-        }
-
-        public void SetAsLastSibling()
-        {
-            parentTransform.children.Remove(this);
-            parentTransform.children.Add(this);
         }
 
         public IEnumerator GetEnumerator()

@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public class CanvasRenderer : Component
@@ -24,7 +23,6 @@ namespace UnityEngine
         [SerializeField] float m_Alpha = 1f;
 
         public void SetAlpha(float alpha) { m_Alpha = alpha; }
-        public float GetAlpha() { return m_Alpha; }
     }
 }
 
@@ -47,7 +45,6 @@ namespace UnityEngine.Events
         [NonSerialized] readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 
         // Stand-in only: a call wired as the editor wires it (it survives Instantiate).
         public void AddPersistentListener(Object target, string method, object argument = null)
@@ -103,7 +100,6 @@ namespace UnityEngine.UI
     {
         readonly List<UIVertex> stream = new List<UIVertex>();
 
-        public int currentVertCount { get { return stream.Count; } }
         public void GetUIVertexStream(List<UIVertex> output) { output.Clear(); output.AddRange(stream); }
         public void Clear() { stream.Clear(); }
         public void AddUIVertexTriangleStream(List<UIVertex> verts) { stream.AddRange(verts); }
@@ -113,7 +109,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         // Stand-in only: the mesh last built for this graphic, after its mesh effects.
         [NonSerialized] public List<UIVertex> vertices = new List<UIVertex>();
 
