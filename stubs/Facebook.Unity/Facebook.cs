@@ -18,7 +18,6 @@ public interface IResult
     string Error { get; }
     string RawResult { get; }
     IDictionary<string, object> ResultDictionary { get; }
-    bool Cancelled { get; }
 }
 
 public interface ILoginResult : IResult
@@ -38,7 +37,6 @@ class Result : ILoginResult, IGraphResult, IPayResult
     public string Error { get; set; }
     public string RawResult { get; set; }
     public IDictionary<string, object> ResultDictionary { get; set; }
-    public bool Cancelled { get; set; }
     public AccessToken AccessToken { get; set; }
     public Texture2D Texture => null;
 }
@@ -87,7 +85,7 @@ public static class FB
         AccessToken token = RefuseLogin ? null : new AccessToken { UserId = TestUserId, Permissions = (AccessToken.CurrentAccessToken?.Permissions ?? permissions).Union(permissions).ToList() };
         AccessToken.CurrentAccessToken = token;
         Debug.Log("Facebook: " + (RefuseLogin ? "login refused" : TestUserName + " logged in with " + string.Join(", ", token.Permissions)));
-        Result result = Answer(new Dictionary<string, object> { ["user_id"] = token?.UserId, ["granted_permissions"] = token?.Permissions }, null, RefuseLogin);
+        Result result = Answer(new Dictionary<string, object> { ["user_id"] = token?.UserId, ["granted_permissions"] = token?.Permissions });
         result.AccessToken = token;
         callback(result);
     }
@@ -136,10 +134,10 @@ public static class FB
         callback(result);
     }
 
-    static Result Answer(Dictionary<string, object> data, string error = null, bool cancelled = false)
+    static Result Answer(Dictionary<string, object> data, string error = null)
     {
         data = error == null ? data : new Dictionary<string, object> { ["error"] = new Dictionary<string, object> { ["message"] = error } };
-        return new Result { ResultDictionary = data, RawResult = JsonSerializer.Serialize(data), Error = error, Cancelled = cancelled };
+        return new Result { ResultDictionary = data, RawResult = JsonSerializer.Serialize(data), Error = error };
     }
 
     public static class Canvas
@@ -147,7 +145,7 @@ public static class FB
         public static void Pay(string product, string action, int quantity, int? quantityMin, int? quantityMax,
             string requestId, string pricepointId, string testCurrency, FacebookDelegate<IPayResult> callback)
         {
-            callback(Answer(null, "unpaid: the order of " + quantity + " " + product + " was cancelled", true));
+            callback(Answer(null, "unpaid: the order of " + quantity + " " + product + " was cancelled"));
         }
     }
 }

@@ -6,9 +6,9 @@ using UnityEngine;
 
 namespace TwitterKit.Unity;
 
-public class TwitterSession { public string userName; public long id; }
+public class TwitterSession { }
 
-public class ApiError { public int code; public string message; }
+public class ApiError { public string message; }
 
 public static class Twitter
 {
@@ -20,8 +20,8 @@ public static class Twitter
 
     public static void LogIn(Action<TwitterSession> success, Action<ApiError> failure)
     {
-        Session = new TwitterSession { userName = "testuser", id = 1 };
-        Debug.Log("Twitter: logged in as @" + Session.userName);
+        Session = new TwitterSession();
+        Debug.Log("Twitter: logged in as the test user");
         success?.Invoke(Session);
     }
 
@@ -32,11 +32,11 @@ public static class Twitter
         if (!File.Exists(path))
         {
             Debug.Log("Twitter: no image file at " + imageUri);
-            failure?.Invoke(new ApiError { code = 404, message = "image file not found: " + imageUri });
+            failure?.Invoke(new ApiError { message = "image file not found: " + imageUri });
             return;
         }
         string id = (++lastTweetId).ToString();
-        Debug.Log("Twitter: tweet " + id + " by @" + session?.userName + ": " + text + " " + string.Join(" ", hashtags ?? new string[0]) + " [" + path + "]");
+        Debug.Log("Twitter: tweet " + id + ": " + text + " " + string.Join(" ", hashtags ?? new string[0]) + " [" + path + "]");
         success?.Invoke(id);
     }
 }

@@ -6,10 +6,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing;
 
-public enum ProductType { Consumable, NonConsumable, Subscription }
+public enum ProductType { Consumable }
 public enum PurchaseProcessingResult { Complete, Pending }
-public enum PurchaseFailureReason { PaymentDeclined, UserCancelled }
-public enum InitializationFailureReason { PurchasingUnavailable }
+public enum PurchaseFailureReason { PaymentDeclined }
+public enum InitializationFailureReason { }
 public interface IPurchasingModule { }
 public interface IStoreExtension { }
 

@@ -12,7 +12,6 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        public float length = 0.5f;
     }
 
     public class AudioListener : Behaviour
@@ -47,7 +46,7 @@ namespace UnityEngine
         public Sprite sprite;
     }
 
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture : Object
     {

@@ -71,7 +71,6 @@ namespace UnityEngine.EventSystems
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
     public class EventSystem : MonoBehaviour
     {
@@ -224,8 +223,6 @@ namespace UnityEngine.SceneManagement
     {
         public static Scene GetActiveScene() { return new Scene { buildIndex = Host.activeScene, name = Host.SceneName(Host.activeScene) }; }
         public static AsyncOperation LoadSceneAsync(string sceneName) { Host.RequestScene(sceneName); return new AsyncOperation(); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { Host.RequestScene(sceneBuildIndex); return new AsyncOperation(); }
-        public static void LoadScene(string sceneName) { Host.RequestScene(sceneName); }
         public static void LoadScene(int sceneBuildIndex) { Host.RequestScene(sceneBuildIndex); }
     }
 }

@@ -1,5 +1,5 @@
 public enum Gender
 {
-    boy,
-    girl
+	boy,
+	girl
 }
