@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -71,8 +72,7 @@ public static class Player
         switch (command)
         {
             case "click":
-                string[] call = rest == null ? new string[0] : rest.Split(' ', 2);
-                return Click(arg, call.Length > 0 ? call[0] : null, call.Length > 1 ? call[1] : null);
+                return Click(arg, rest);
             case "type":
                 GameObject field = Find(arg);
                 if (field == null || field.GetComponent<Text>() == null)
@@ -129,16 +129,13 @@ public static class Player
         }
     }
 
-    // OBJECT or OBJECT:N, the N-th active GameObject of that name.
+    // OBJECT or OBJECT:N, the N-th GameObject of that name on screen (active, under enabled canvases).
     static GameObject Find(string spec)
     {
         int colon = spec.LastIndexOf(':');
-        int n;
-        if (colon > 0 && int.TryParse(spec.Substring(colon + 1), out n))
-        {
-            return Host.Find(spec.Substring(0, colon), n);
-        }
-        return Host.Find(spec);
+        int n = 0;
+        string name = colon > 0 && int.TryParse(spec.Substring(colon + 1), out n) ? spec.Substring(0, colon) : spec;
+        return Host.Objects.Where(o => o.name == name && o.activeInHierarchy && OnCanvas(o.transform)).Skip(n).FirstOrDefault();
     }
 
     static string NotFound(string spec, string what = "")
@@ -146,28 +143,39 @@ public static class Player
         return "no active object " + spec + (what == string.Empty ? string.Empty : " " + what);
     }
 
-    static string Click(string spec, string method, string arg)
+    static string Click(string spec, string method)
     {
         GameObject go = Find(spec);
         if (go == null)
         {
             return NotFound(spec);
         }
-        if (method != null)
-        {
-            for (Transform t = go.transform; t != null; t = t.parent)
-            {
-                if (t.GetComponents<MonoBehaviour>().Any(b => Has(b.GetType(), method)))
-                {
-                    t.gameObject.SendMessage(method, arg);
-                    return string.Empty;
-                }
-            }
-            return "no component of " + spec + " or its parents has " + method;
-        }
         PointerEventData data = new PointerEventData(EventSystem.current);
         IPointerDownHandler[] downs = go.GetComponents<IPointerDownHandler>();
         IPointerUpHandler[] ups = go.GetComponents<IPointerUpHandler>();
+        if (method != null)
+        {
+            // only what the scene wires to the object: its event trigger's entries and its pointer handlers
+            EventTrigger trigger = go.GetComponent<EventTrigger>();
+            UnityEvent wired = trigger == null ? null : trigger.triggers.FirstOrDefault(e => e.calls.Any(c => c.method == method));
+            if (wired != null)
+            {
+                Safely(wired.Invoke);
+            }
+            else if (method == "OnPointerDown" && downs.Length > 0)
+            {
+                Safely(() => Array.ForEach(downs, h => h.OnPointerDown(data)));
+            }
+            else if (method == "OnPointerUp" && ups.Length > 0)
+            {
+                Safely(() => Array.ForEach(ups, h => h.OnPointerUp(data)));
+            }
+            else
+            {
+                return spec + " has no event " + method;
+            }
+            return string.Empty;
+        }
         Safely(() => Array.ForEach(downs, h => h.OnPointerDown(data)));
         Safely(() => Array.ForEach(ups, h => h.OnPointerUp(data)));
         Button button = go.GetComponent<Button>();
@@ -193,18 +201,6 @@ public static class Player
         {
             Debug.LogException(e);
         }
-    }
-
-    static bool Has(Type type, string method)
-    {
-        for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-        {
-            if (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(m => m.Name == method))
-            {
-                return true;
-            }
-        }
-        return false;
     }
 
     static bool Interactable(Transform t)

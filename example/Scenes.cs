@@ -248,7 +248,7 @@ public static class Scenes
         s.boxImage = Img("BoostBoxImage", s.box.transform);
         Btn("BoostBoxClose" + p, s.box.transform, shops, "CloseRewaredBox", null, "Start");
         s.restore = Hidden(Go("RestoreWindow", c, typeof(Image)));
-        Txt("RestoreText", s.restore.transform, "Your purchases were restored.");
+        Txt("RestoreText", s.restore.transform, "Restore purchases");
         Btn("RestoreClose" + p, s.restore.transform, shops, "CloseRestoreWindow", null, "OK");
         s.activity = Hidden(Go("Activity", c, typeof(Image)));
         Txt("ActivityText", s.activity.transform, "Please wait...");
@@ -267,6 +267,7 @@ public static class Scenes
         s.coloredButtonDown = Img("ClickerDown", t);
         s.coloredButtonDown.gameObject.AddComponent<CanvasGroup>().alpha = 0f;
         Button clicker = Btn("Clicker", t, s, "ClickerButtonAction");
+        Triggers(clicker, s, "ClickerButonOnEnter", "ClickerButonOnExit");
         Click click = clicker.gameObject.AddComponent<Click>();
         click.targetSN = s;
         click.pointerDownMethodName = "ClickerButtonDown";
@@ -286,6 +287,7 @@ public static class Scenes
         for (int i = 1; i <= 3; i++)
         {
             Transform u = Btn("Upgrade" + i, t, s, "Upgrade" + i + "ButtonAction").transform;
+            Triggers(u, s, "Upgrade" + i + "ButonOnEnter", "Upgrade" + i + "ButonOnExit");
             Set(s, "upgrade" + i + "GO", u.gameObject);
             Set(s, "Upgrade" + i + "Image", u.GetComponent<Image>());
             Set(s, "UpgradeLV" + i, Txt("Level" + i, u));
@@ -375,6 +377,18 @@ public static class Scenes
             Txt(name, b.transform, label);
         }
         return b;
+    }
+
+    // The pointer enter and exit entries of an event trigger, wired as the editor wires them.
+    static void Triggers(Component on, Object target, string enter, string exit)
+    {
+        EventTrigger trigger = on.gameObject.AddComponent<EventTrigger>();
+        foreach (string method in new[] { enter, exit })
+        {
+            UnityEngine.Events.UnityEvent entry = new UnityEngine.Events.UnityEvent();
+            entry.AddPersistentListener(target, method);
+            trigger.triggers.Add(entry);
+        }
     }
 
     static GameObject Hidden(GameObject go)

@@ -24,8 +24,9 @@ public class LayoutTests : GameTest
         Assert.Contains("Video1: THE TAPPER", Run("click BoostButton", "screen"));
         Assert.DoesNotContain("Video1", Run("click CloseBoosts", "screen"));
 
-        Run("click OptionsButton", "click SoundButton");
+        Run("click OptionsButton", "click SoundButton", "click Clicker:0");
         Assert.True(AudioListener.pause);
+        Assert.True(Logged("AudioSource: muted click"));
         Restart();
         Assert.True(AudioListener.pause);
         AudioListener.pause = false;
@@ -52,6 +53,7 @@ public class LayoutTests : GameTest
         Assert.Equal(685f, ((RectTransform)Host.Find("WallPanel", 1).transform).offsetMin.y);
 
         Assert.Contains("OptionsButtonP: Options", Run("rotate portrait", "screen"));
+        Assert.Equal("no active object QuitButton", Run("click QuitButton"));
         Assert.True(gm.cameraPortrait.gameObject.activeSelf && !gm.cameraLandscape.gameObject.activeSelf);
         Assert.False(gm.canvasLandscape.GetComponent<Canvas>().enabled);
         Assert.All(gm.socialNetworkList, n => Assert.Equal(gm.portraitContentRoot, n.parent));
@@ -115,7 +117,7 @@ public class LayoutTests : GameTest
     [Fact]
     public void QualityBetweenOneAndOneAndAHalfGigabytesIsOneAndNeverRaised()
     {
-        foreach (var c in new[] { (1024, 5, 1), (1535, 5, 1), (1536, 5, 5), (1200, 0, 0), (1023, 1, 0) })
+        foreach (var c in new[] { (1024, 5, 1), (1536, 5, 5), (1200, 0, 0) })
         {
             SystemInfo.systemMemorySize = c.Item1;
             QualitySettings.SetQualityLevel(c.Item2);

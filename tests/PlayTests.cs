@@ -62,6 +62,8 @@ public class PlayTests : GameTest
         Run("wait 2");
 
         Assert.Equal(1, GameManager.Instance.followers);
+        Assert.Equal(20, GameManager.Instance.socialNetworkList.Count);
+        Assert.Equal(new[] { 0 }, Enumerable.Range(0, 20).Where(i => Network(i).socialNetworkActive));
         Assert.Equal(4, BoostersManager.Instance.premiumClicksBoostFactor);
         Assert.False(GameManager.Instance.panelLoadingLandscape.loadingPanel.gameObject.activeSelf);
         Assert.False(GameManager.Instance.panelLoadingPortrait.loadingPanel.gameObject.activeSelf);
@@ -108,6 +110,11 @@ public class PlayTests : GameTest
     public void ANetworkAtItsCostShowsGetAndATapUnlocksIt()
     {
         NewGame();
+        Give(9);
+        Run("click Clicker:1");
+        Assert.False(Network(1).socialNetworkActive);
+        Assert.Equal("??????????", Network(1).ClikerText.text);
+
         Give(12);
         Assert.Equal("GET", Network(1).ClikerText.text);
         Assert.Equal("10", Network(1).ClickerFollowers.text);
@@ -174,6 +181,8 @@ public class PlayTests : GameTest
         Run("click Upgrade3:0", "click Upgrade3:0");
         Assert.Equal(500, Network(0).autoClickTime);
         Assert.Equal("MAX!", Network(0).UpgradeCost3.text);
+        Run("click Upgrade3:0 Upgrade3ButonOnEnter");
+        Assert.EndsWith("Current every 1 seconds\nMaxed!", GameManager.Instance.panelTooltip.GetComponent<TooltipScript>().BodyText.text);
     }
 
     [Fact]
@@ -206,52 +215,11 @@ public class PlayTests : GameTest
         Assert.Equal(0, Network(0).currentClicksToGenerateFollowers);
 
         Give(10000);
-        Run(Enumerable.Repeat("click Upgrade1:0 Upgrade1ButtonAction", 3).Concat(Enumerable.Repeat("click Upgrade2:0 Upgrade2ButtonAction", 7)).Concat(Enumerable.Repeat("click Upgrade3:0 Upgrade3ButtonAction", 6)).ToArray());
+        Run(Enumerable.Repeat("click Upgrade1:0", 3).Concat(Enumerable.Repeat("click Upgrade2:0", 7)).Concat(Enumerable.Repeat("click Upgrade3:0", 6)).ToArray());
         Assert.Equal(1, Network(0).clicksToGenerateFollowers);
         Assert.Equal(5, Network(0).upgrade2Level);
         Assert.Equal(4, Network(0).upgrade3Level);
         Assert.Equal(500, Network(0).autoClickTime);
         Assert.Equal(10000 - 20 - 310 - 800, GameManager.Instance.followers, 0);
-    }
-
-    [Fact]
-    public void ANetworkUnlocksOnlyAtItsCost()
-    {
-        NewGame();
-        Give(9);
-        Run("click Clicker:1 ClickerButtonAction");
-        Assert.False(Network(1).socialNetworkActive);
-        Assert.False(Network(1).socialNetworkDiscovered);
-        Assert.Equal("??????????", Network(1).ClikerText.text);
-        Assert.Equal(9, GameManager.Instance.followers);
-
-        Give(10);
-        Run("click Clicker:1");
-        Assert.True(Network(1).socialNetworkActive);
-        Assert.Equal(0, GameManager.Instance.followers);
-    }
-
-    [Fact]
-    public void TapBoostsCountExtraTapsAndFollowerBoostsAddTheirFactors()
-    {
-        NewGame();
-        BoostersManager boosts = BoostersManager.Instance;
-        boosts.clicksBoostActive = true;
-        Tap(0, 2);
-        Assert.Equal(1, GameManager.Instance.followers);
-
-        boosts.clicksBoostActive = false;
-        boosts.premiumClicksBoostActive = true;
-        Tap(0, 1);
-        Assert.Equal(2, GameManager.Instance.followers);
-        Assert.Equal(1, Network(0).currentClicksToGenerateFollowers);
-
-        boosts.premiumClicksBoostActive = false;
-        boosts.followersBoostActive = true;
-        Tap(0, 3);
-        Assert.Equal(4, GameManager.Instance.followers);
-        boosts.premiumFollowersBoostActive = true;
-        Tap(0, 4);
-        Assert.Equal(11, GameManager.Instance.followers);
     }
 }

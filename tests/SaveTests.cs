@@ -33,8 +33,6 @@ public class SaveTests : GameTest
         Assert.Contains("TutorialText: Every post wins you followers", Run("screen"));
         Tap(0, 16);
         Assert.Contains("TutorialText: You can afford an upgrade!", Run("screen"));
-        Run("wait 2", "click TutorialPanel");
-        Assert.Contains("TutorialText: The Input Tool makes a post take fewer taps.", Run("screen"));
         Run("click Upgrade1:0");
         Assert.Contains("TutorialText: Well done!", Run("screen"));
         Run("wait 2", "click TutorialPanel", "wait 1");
@@ -44,6 +42,8 @@ public class SaveTests : GameTest
         Tap(0, 16);
         Assert.Contains("TutorialText: You discovered SphinxBook!", Run("screen"));
         Assert.True(Network(1).arrow.gameObject.activeSelf);
+        Run("wait 2", "click TutorialPanel");
+        Assert.Contains("TutorialText: Tap GET to join it with your followers.", Run("screen"));
         Run("click Clicker:1");
         Assert.Contains("TutorialText: You joined SphinxBook!", Run("screen"));
 

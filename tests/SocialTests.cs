@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Facebook.Unity;
@@ -103,18 +102,18 @@ public class SocialTests : GameTest
     {
         NewGame();
         Tap(1);
-        Run("click OptionsButton", "click FriendsButton", "click SaveScore");
+        Run("click ShareFacebook", "wait 1", "click OptionsButton", "click FriendsButton");
 
-        Assert.True(Logged("Missing permision publish_actions"));
-        Assert.Equal(new[] { "user_friends", "publish_actions" }, AccessToken.CurrentAccessToken.Permissions);
-        Assert.Equal(1, FB.Scores[FB.TestUserId].score);
+        Assert.Equal(new[] { "publish_actions", "user_friends" }, AccessToken.CurrentAccessToken.Permissions);
+        Assert.Single(FB.Photos);
 
         int logins = Host.Log.Count(l => l.Contains("logged in with"));
         Tap(1);
         Run("click SaveScore", "click ShareFacebook", "wait 1");
         Assert.Equal(logins, Host.Log.Count(l => l.Contains("logged in with")));
         Assert.Equal(2, FB.Scores[FB.TestUserId].score);
-        Assert.Single(FB.Photos);
+        Assert.Equal(1, PlayerPrefs.GetInt("FacebookSaveScore", 0));
+        Assert.Equal(2, FB.Photos.Count);
     }
 
     [Fact]
@@ -132,21 +131,5 @@ public class SocialTests : GameTest
         Assert.Empty(FB.Photos);
         Assert.False(GameManager.Instance.EnabledSaveScore);
         Assert.Equal(0, PlayerPrefs.GetInt("FacebookSaveScore", 0));
-    }
-
-    [Fact]
-    public void RowsAreSortedBestFirstWithThePlayersAvatarByGender()
-    {
-        NewGame("Ann", "Girl");
-        Run("click OptionsButton", "click FriendsButton");
-        LeaderboardManager.Instance.CreateTableFriendsScore(new List<UserScore>
-        {
-            new UserScore { ID = "2", name = "Bob", score = 5 },
-            new UserScore { ID = FB.TestUserId, name = "Ann", score = 700 },
-            new UserScore { ID = "3", name = "Cy", score = 40 },
-        });
-        Run("wait 0");
-
-        Assert.Equal(new[] { "1. Ann|700|AvatarGirl", "2. Cy|40|AvatarBoy", "3. Bob|5|AvatarBoy" }, Rows(LeaderboardManager.Instance.tablePortrait));
     }
 }

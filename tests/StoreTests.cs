@@ -51,6 +51,8 @@ public class StoreTests : GameTest
         Assert.True(Tip(false).buyButton.activeSelf && Tip(true).buyButton.activeSelf);
         Run("click TooltipBuy");
         Assert.True(Logged("Purchasing product asychronously: 'com.ixrelia.trending.updateclicks'"));
+        Assert.Equal("Upgrade1:0 has no event Upgrade1Premium", Run("click Upgrade1:0 Upgrade1Premium"));
+        Assert.Equal(0, Network(0).upgrade1Level);
 
         GameManager.Instance.followers = 25;
         Run("click Upgrade1:0 Upgrade1ButonOnExit", "click Upgrade1:0 Upgrade1ButonOnEnter");
@@ -120,24 +122,33 @@ public class StoreTests : GameTest
     public void APaidPurchaseAppliesThePremiumBoostOrUpgradeAndStopsInterstitials()
     {
         NewGame();
-        Run("click BoostButton", "click Buy1");
+        Application.targetFrameRate = 10;
+        Run("click Clicker:0", "click Clicker:0", "click Clicker:0", "click BoostButton", "click Buy1");
         Assert.True(Logged("OnPurchaseFailed: FAIL. Product: 'com.ixrelia.trending.boosttaps'"));
         Assert.False(Waiting || Boosters.premiumClicksBoostActive);
 
         UnityPurchasing.TestPurchase(Purchaser.iapBoostTapper);
         Assert.Equal("SUPER TAPPER", Shops.textBoxBoostL.text);
         Run("click BoostBoxClose", "click Clicker:0");
-        Assert.True(Boosters.premiumClicksBoostActive); // a tap counts five times: a post of 4 clicks and one more
-        Assert.Equal(1, GameManager.Instance.followers);
-        Assert.Equal(1, Network(0).currentClicksToGenerateFollowers);
+        Assert.True(Boosters.premiumClicksBoostActive); // a tap counts five times: after 3 taps, two posts of 4 clicks
+        Assert.Equal(2, GameManager.Instance.followers);
+        Assert.Equal(0, Network(0).currentClicksToGenerateFollowers);
 
         Run("click Upgrade2:0 Upgrade2ButonOnEnter", "click TooltipBuy");
         UnityPurchasing.TestPurchase(Purchaser.iapUpdateFollowers);
         Assert.Equal(1, Network(0).upgrade2Level);
         Assert.Equal(2, Network(0).followersPerPost);
-        Assert.Equal(1, GameManager.Instance.followers); // not paid with followers
+        Assert.Equal(2, GameManager.Instance.followers); // not paid with followers
         Assert.Equal(0, PlayerPrefs.GetInt("ShowIntercitials", 1));
         Assert.True(Logged("Analytics: Purchase {product: TapperBoost}") && Logged("Analytics: Purchase {product: PostUpdate}"));
+
+        // bought again while it runs, it runs its full time from the new purchase
+        Run("wait 30");
+        UnityPurchasing.TestPurchase(Purchaser.iapBoostTapper);
+        Run("click BoostBoxClose", "wait 45");
+        Assert.True(Boosters.premiumClicksBoostActive);
+        Run("wait 20");
+        Assert.False(Boosters.premiumClicksBoostActive);
     }
 
     [Fact]
@@ -172,7 +183,7 @@ public class StoreTests : GameTest
         NewGame();
         Run("click OptionsButton", "click RestoreButton");
         Assert.True(Shops.restoreWindowL.activeSelf && Shops.restoreWindowP.activeSelf);
-        Assert.Contains("RestoreText: Your purchases were restored.", Run("screen"));
+        Assert.Contains("RestoreText: Restore purchases", Run("screen"));
         Run("click RestoreClose");
         Assert.False(Shops.restoreWindowL.activeSelf || Shops.restoreWindowP.activeSelf);
     }

@@ -24,7 +24,7 @@ namespace UnityEngine
     {
         public void PlayOneShot(AudioClip shot)
         {
-            Debug.Log("AudioSource: play " + (shot == null ? "nothing" : shot.name));
+            Debug.Log("AudioSource: " + (AudioListener.pause || AudioListener.volume == 0f ? "muted " : "play ") + (shot == null ? "nothing" : shot.name));
         }
     }
 

@@ -77,6 +77,12 @@ namespace UnityEngine.EventSystems
         public static EventSystem current;
     }
 
+    // Unity's event trigger, as the scene wires it: each entry calls its target's method (pointer enter, exit, ...).
+    public class EventTrigger : MonoBehaviour
+    {
+        public List<Events.UnityEvent> triggers = new List<Events.UnityEvent>();
+    }
+
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }

@@ -407,6 +407,10 @@ public class SocialNetworkScript : MonoBehaviour
 			}
 
 			currentClicksToGenerateFollowers++;
+			if (currentClicksToGenerateFollowers >= clicksToGenerateFollowers) {
+				currentClicksToGenerateFollowers = 0;
+				GenerateFollowers ();
+			}
 			if (MonoBehaviourSingleton<BoostersManager>.Instance.clicksBoostActive) {
 				for (var clickCount = MonoBehaviourSingleton<BoostersManager>.Instance.clicksBoostFactor; clickCount > 0; clickCount--) {
 					currentClicksToGenerateFollowers++;
@@ -424,10 +428,6 @@ public class SocialNetworkScript : MonoBehaviour
 						GenerateFollowers ();
 					}
 				}
-			}
-			if (currentClicksToGenerateFollowers >= clicksToGenerateFollowers) {
-				currentClicksToGenerateFollowers = 0;
-				GenerateFollowers ();
 			}
 		} else {
 			if (GameManager.Instance.followers >= socialNetworkInitialCost) {

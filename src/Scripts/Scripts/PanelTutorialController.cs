@@ -19,6 +19,7 @@ public class PanelTutorialController : MonoBehaviour
 		panel.GetComponent<CanvasGroup>().DOKill();
 		panel.GetComponent<CanvasGroup>().DOFade(1, 0.4f);
 		text.text = message;
+		secondMessage = string.Empty;
 		lifeTime = Time.time;
 	}
 

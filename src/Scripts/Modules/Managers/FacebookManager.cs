@@ -119,6 +119,7 @@ public class FacebookManager : MonoBehaviourSingletonPersistent<FacebookManager>
             {
                 MonoBehaviourSingleton<GameManager>.Instance.EnabledSaveScore = true;
                 SaveScoresAPIGraph();
+                PlayerPrefs.SetInt("FacebookSaveScore", 1);
             }
             else
             {

@@ -31,12 +31,13 @@ public class BoostersManager : MonoBehaviourSingleton<BoostersManager>
     public bool managersBoostActive;
     public bool premiumManagersBoostActive;
 
-    // Time.time from which each boost may start again
-    private float clicksBoostReady, premiumClicksBoostReady, followersBoostReady, premiumFollowersBoostReady, managersBoostReady, premiumManagersBoostReady;
+    // by BoosterType: Time.time from which each boost may start again, and the number of its latest run
+    private readonly float[] ready = new float[6];
+    private readonly int[] runs = new int[6];
 
-    bool CanStart(bool active, float ready, BoosterType booster)
+    bool CanStart(bool active, BoosterType booster)
     {
-        if (active || Time.time < ready)
+        if (active || Time.time < ready[(int)booster])
         {
             Debug.Log("BoostersManager: " + booster + " boost is running or cooling down");
             return false;
@@ -46,23 +47,21 @@ public class BoostersManager : MonoBehaviourSingleton<BoostersManager>
 
     public void ActivateClicksBoost()
     {
-        if (CanStart(clicksBoostActive, clicksBoostReady, BoosterType.Tapper))
+        if (CanStart(clicksBoostActive, BoosterType.Tapper))
         {
             ShopsAndMenus.Instance.BoostEnabled(clicksBoostTime, BoosterType.Tapper);
         }
     }
 
+    // a paid premium boost always starts
     public void ActivatePremiumClicksBoost()
     {
-        if (CanStart(premiumClicksBoostActive, premiumClicksBoostReady, BoosterType.TapperPremium))
-        {
-            ShopsAndMenus.Instance.BoostEnabled(premiumClicksBoostTime, BoosterType.TapperPremium);
-        }
+        ShopsAndMenus.Instance.BoostEnabled(premiumClicksBoostTime, BoosterType.TapperPremium);
     }
 
     public void ActivateFollowersBoost()
     {
-        if (CanStart(followersBoostActive, followersBoostReady, BoosterType.Followers))
+        if (CanStart(followersBoostActive, BoosterType.Followers))
         {
             ShopsAndMenus.Instance.BoostEnabled(followersBoostTime, BoosterType.Followers);
         }
@@ -70,15 +69,12 @@ public class BoostersManager : MonoBehaviourSingleton<BoostersManager>
 
     public void ActivatePremiumFollowersBoost()
     {
-        if (CanStart(premiumFollowersBoostActive, premiumFollowersBoostReady, BoosterType.FollowersPremium))
-        {
-            ShopsAndMenus.Instance.BoostEnabled(premiumFollowersBoostTime, BoosterType.FollowersPremium);
-        }
+        ShopsAndMenus.Instance.BoostEnabled(premiumFollowersBoostTime, BoosterType.FollowersPremium);
     }
 
     public void ActivateManagersBoost()
     {
-        if (CanStart(managersBoostActive, managersBoostReady, BoosterType.Managers))
+        if (CanStart(managersBoostActive, BoosterType.Managers))
         {
             ShopsAndMenus.Instance.BoostEnabled(managersBoostTime, BoosterType.Managers);
         }
@@ -86,57 +82,49 @@ public class BoostersManager : MonoBehaviourSingleton<BoostersManager>
 
     public void ActivatePremiumManagersBoost()
     {
-        if (CanStart(premiumManagersBoostActive, premiumManagersBoostReady, BoosterType.ManagersPremium))
+        ShopsAndMenus.Instance.BoostEnabled(premiumManagersBoostTime, BoosterType.ManagersPremium);
+    }
+
+    // A boost runs its full time from its latest start; only the latest run ends it, and then it cools down.
+    IEnumerator Run(BoosterType booster, float time, float cooldown, System.Action<bool> setActive)
+    {
+        int run = ++runs[(int)booster];
+        setActive(true);
+        yield return new WaitForSeconds(time);
+        if (runs[(int)booster] == run)
         {
-            ShopsAndMenus.Instance.BoostEnabled(premiumManagersBoostTime, BoosterType.ManagersPremium);
+            setActive(false);
+            ready[(int)booster] = Time.time + cooldown;
         }
     }
 
     public IEnumerator ClicksBoostCoroutine()
     {
-        clicksBoostActive = true;
-        yield return new WaitForSeconds(clicksBoostTime);
-        clicksBoostActive = false;
-        clicksBoostReady = Time.time + clicksBoostCooldownTime;
+        return Run(BoosterType.Tapper, clicksBoostTime, clicksBoostCooldownTime, active => clicksBoostActive = active);
     }
 
     public IEnumerator PremiumClicksBoostCoroutine()
     {
-        premiumClicksBoostActive = true;
-        yield return new WaitForSeconds(premiumClicksBoostTime);
-        premiumClicksBoostActive = false;
-        premiumClicksBoostReady = Time.time + premiumClicksBoostCooldownTime;
+        return Run(BoosterType.TapperPremium, premiumClicksBoostTime, premiumClicksBoostCooldownTime, active => premiumClicksBoostActive = active);
     }
 
     public IEnumerator FollowersBoostCoroutine()
     {
-        followersBoostActive = true;
-        yield return new WaitForSeconds(followersBoostTime);
-        followersBoostActive = false;
-        followersBoostReady = Time.time + followersBoostCooldownTime;
+        return Run(BoosterType.Followers, followersBoostTime, followersBoostCooldownTime, active => followersBoostActive = active);
     }
 
     public IEnumerator PremiumFollowersBoostCoroutine()
     {
-        premiumFollowersBoostActive = true;
-        yield return new WaitForSeconds(premiumFollowersBoostTime);
-        premiumFollowersBoostActive = false;
-        premiumFollowersBoostReady = Time.time + premiumFollowersBoostCooldownTime;
+        return Run(BoosterType.FollowersPremium, premiumFollowersBoostTime, premiumFollowersBoostCooldownTime, active => premiumFollowersBoostActive = active);
     }
 
     public IEnumerator ManagersBoostCoroutine()
     {
-        managersBoostActive = true;
-        yield return new WaitForSeconds(managersBoostTime);
-        managersBoostActive = false;
-        managersBoostReady = Time.time + managersBoostCooldownTime;
+        return Run(BoosterType.Managers, managersBoostTime, managersBoostCooldownTime, active => managersBoostActive = active);
     }
 
     public IEnumerator PremiumManagersBoostCoroutine()
     {
-        premiumManagersBoostActive = true;
-        yield return new WaitForSeconds(premiumManagersBoostTime);
-        premiumManagersBoostActive = false;
-        premiumManagersBoostReady = Time.time + premiumManagersBoostCooldownTime;
+        return Run(BoosterType.ManagersPremium, premiumManagersBoostTime, premiumManagersBoostCooldownTime, active => premiumManagersBoostActive = active);
     }
 }
