@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 using UnityEngine.UI;
 
 public class SocialNetworkReader : MonoBehaviourSingleton<SocialNetworkReader> {
@@ -73,7 +74,7 @@ public class SocialNetworkReader : MonoBehaviourSingleton<SocialNetworkReader> {
                                 break;
 
                             case "socialNetworkInitialCost":
-                                SocialNetworkObj.GetComponent<SocialNetworkScript>().socialNetworkInitialCost = double.Parse(jo.str);
+                                SocialNetworkObj.GetComponent<SocialNetworkScript>().socialNetworkInitialCost = double.Parse(jo.str, CultureInfo.InvariantCulture);
                                 break;
 
 
@@ -82,15 +83,15 @@ public class SocialNetworkReader : MonoBehaviourSingleton<SocialNetworkReader> {
                                 SocialNetworkObj.GetComponent<SocialNetworkScript>().upClicksValueInitial= (int)jo.n;
                                 break;
                             case "followersPerPost":
-                                SocialNetworkObj.GetComponent<SocialNetworkScript>().followersPerPost = double.Parse(jo.str);
-                                SocialNetworkObj.GetComponent<SocialNetworkScript>().upFollowersValueInitial = double.Parse(jo.str);
+                                SocialNetworkObj.GetComponent<SocialNetworkScript>().followersPerPost = double.Parse(jo.str, CultureInfo.InvariantCulture);
+                                SocialNetworkObj.GetComponent<SocialNetworkScript>().upFollowersValueInitial = double.Parse(jo.str, CultureInfo.InvariantCulture);
                                 break;
                            
                             
                             
                             case "upClicksCostInitial":
-                                SocialNetworkObj.GetComponent<SocialNetworkScript>().upClicksCostInitial = double.Parse(jo.str);
-								SocialNetworkObj.GetComponent<SocialNetworkScript>().upClicksCost = double.Parse(jo.str);
+                                SocialNetworkObj.GetComponent<SocialNetworkScript>().upClicksCostInitial = double.Parse(jo.str, CultureInfo.InvariantCulture);
+								SocialNetworkObj.GetComponent<SocialNetworkScript>().upClicksCost = double.Parse(jo.str, CultureInfo.InvariantCulture);
                                 break;
                             case "upClicksCostCoefficient":
                                 SocialNetworkObj.GetComponent<SocialNetworkScript>().upClicksCostCoefficient = jo.n;
@@ -108,8 +109,8 @@ public class SocialNetworkReader : MonoBehaviourSingleton<SocialNetworkReader> {
 
 
                             case "upFollowersCostInitial":
-                                SocialNetworkObj.GetComponent<SocialNetworkScript>().upFollowersCostInitial = double.Parse(jo.str);
-								SocialNetworkObj.GetComponent<SocialNetworkScript>().upFollowersCost = double.Parse(jo.str);
+                                SocialNetworkObj.GetComponent<SocialNetworkScript>().upFollowersCostInitial = double.Parse(jo.str, CultureInfo.InvariantCulture);
+								SocialNetworkObj.GetComponent<SocialNetworkScript>().upFollowersCost = double.Parse(jo.str, CultureInfo.InvariantCulture);
                                 break;
                             case "upFollowersCostCoefficient":
                                 SocialNetworkObj.GetComponent<SocialNetworkScript>().upFollowersCostCoefficient = jo.n;
@@ -128,8 +129,8 @@ public class SocialNetworkReader : MonoBehaviourSingleton<SocialNetworkReader> {
 
 
                             case "upManagersCostInitial":
-                                SocialNetworkObj.GetComponent<SocialNetworkScript>().upManagersCostInitial = double.Parse(jo.str);
-								SocialNetworkObj.GetComponent<SocialNetworkScript>().upManagersCost = double.Parse(jo.str);
+                                SocialNetworkObj.GetComponent<SocialNetworkScript>().upManagersCostInitial = double.Parse(jo.str, CultureInfo.InvariantCulture);
+								SocialNetworkObj.GetComponent<SocialNetworkScript>().upManagersCost = double.Parse(jo.str, CultureInfo.InvariantCulture);
                                 break;
                             case "upManagersCostCoefficient":
                                 SocialNetworkObj.GetComponent<SocialNetworkScript>().upManagersCostCoefficient = jo.n;

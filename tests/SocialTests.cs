@@ -36,6 +36,17 @@ public class SocialTests : GameTest
         string[] rows = { "1. Cy|900|AvatarBoy", "2. Bob|50|AvatarBoy" };
         Assert.Equal(rows, Rows(LeaderboardManager.Instance.tableLandscape));
         Assert.Equal(rows, Rows(LeaderboardManager.Instance.tablePortrait));
+
+        // a Graph that fails, then one with no scores: the table is emptied each time
+        string[] again = { "click CloseLeaderboard", "click OptionsButton", "click FriendsButton" };
+        FB.GraphDown = true;
+        Run(again);
+        Assert.Empty(Rows(LeaderboardManager.Instance.tableLandscape));
+        FB.GraphDown = false;
+        Run(again);
+        FB.Scores.Clear();
+        Run(again);
+        Assert.Empty(Rows(LeaderboardManager.Instance.tableLandscape));
     }
 
     [Fact]

@@ -25,6 +25,12 @@ public class Tween
         return this;
     }
 
+    public Tween SetTarget(object target)
+    {
+        this.target = target;
+        return this;
+    }
+
     public Tween OnComplete(TweenCallback action)
     {
         onComplete = action;

@@ -50,16 +50,17 @@ public class AccessToken
 
 public static class FB
 {
-    // Stand-in only, for tests: the one test user; RefuseLogin makes logins fail (not logged in); the Graph's
-    // scores by user id (others may be added); the photos posted; Reset forgets them all and logs out.
+    // Stand-in only, for tests: the one test user; RefuseLogin makes logins fail (not logged in); GraphDown makes
+    // every Graph request fail; the Graph's scores by user id (others may be added); the photos posted; Reset
+    // forgets them all and logs out.
     public const string TestUserId = "10000000000001", TestUserName = "Test User";
-    public static bool RefuseLogin;
+    public static bool RefuseLogin, GraphDown;
     public static readonly Dictionary<string, (string name, double score)> Scores = new Dictionary<string, (string, double)>();
     public static readonly List<(byte[] image, string message)> Photos = new List<(byte[], string)>();
 
     public static void Reset()
     {
-        IsInitialized = RefuseLogin = false;
+        IsInitialized = RefuseLogin = GraphDown = false;
         AccessToken.CurrentAccessToken = null;
         Scores.Clear();
         Photos.Clear();
@@ -97,11 +98,15 @@ public static class FB
         bool post = method == HttpMethod.POST;
         string field(string name) => formData != null && formData.Fields.TryGetValue(name, out string value) ? value : null;
         Result result;
-        if (token == null)
+        if (GraphDown)
+        {
+            result = Answer(null, "The Graph can't be reached");
+        }
+        else if (token == null)
         {
             result = Answer(null, "An active access token must be used");
         }
-        else if (!post && path.EndsWith("/scores"))
+        else if (!post && path == "app/scores")
         {
             result = Answer(new Dictionary<string, object>
             {

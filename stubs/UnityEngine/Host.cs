@@ -330,6 +330,11 @@ namespace UnityEngine
             {
                 return;
             }
+            if (go == null && !(o is Component))
+            {
+                o.destroyed = true;
+                return;
+            }
             if (go == null)
             {
                 DestroyComponent((Component)o);

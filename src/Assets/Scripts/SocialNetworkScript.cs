@@ -497,7 +497,7 @@ public class SocialNetworkScript : MonoBehaviour
 			if (GameManager.Instance.followers >= upClicksCost) {
 				SoundManager.Instance.PlayUpgrade ();
 				upgrade1Level++;
-				GameManager.Instance.followers -= (long)upClicksCost;
+				GameManager.Instance.followers -= upClicksCost;
 
 				clicksToGenerateFollowers *= upClicksValueCoefficient;
 				if (currentClicksToGenerateFollowers > clicksToGenerateFollowers) {
@@ -565,7 +565,7 @@ public class SocialNetworkScript : MonoBehaviour
 					SoundManager.Instance.PlayUpgrade ();
 					upgrade2Level++;
 
-					GameManager.Instance.followers -= (long)upFollowersCost;
+					GameManager.Instance.followers -= upFollowersCost;
 
 					followersPerPost = upFollowersValueInitial * (upgrade2Level + 1);
 					upFollowersCost *= upFollowersCostCoefficient;
@@ -615,7 +615,7 @@ public class SocialNetworkScript : MonoBehaviour
 					SoundManager.Instance.PlayUpgrade ();
 					upgrade3Level++;
 				
-					GameManager.Instance.followers -= (long)upManagersCost;
+					GameManager.Instance.followers -= upManagersCost;
 
 					if (upgrade3Level == 1) {
 						autoClickTime = upManagersValueInitial;

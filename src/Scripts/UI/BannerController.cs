@@ -19,12 +19,12 @@ public class BannerController : MonoBehaviour
         if (GameManager.Instance.followers < showedFollowers)
         {
             showedFollowers = GameManager.Instance.followers;
-            if (DOTween.IsTweening(showedFollowers))
+            if (DOTween.IsTweening(this))
             {
-                DOTween.Kill(showedFollowers);
+                DOTween.Kill(this);
             }
         }
-        DOTween.To(() => showedFollowers, x => showedFollowers = x, GameManager.Instance.followers, 0.25f);
+        DOTween.To(() => showedFollowers, x => showedFollowers = x, GameManager.Instance.followers, 0.25f).SetTarget(this);
         followerLabel.text = Utils.FormatNumber(showedFollowers, "N0");
     }
 }

@@ -92,7 +92,7 @@ public class FacebookManager : MonoBehaviourSingletonPersistent<FacebookManager>
         sharingImage = false;
         lastResponseTexture = null;
         // Some platforms return the empty string instead of null.
-        if (result.Error != null)
+        if (!string.IsNullOrEmpty(result.Error))
         {
             lastResponse = "Error Response:\n" + result.Error;
         }
@@ -206,7 +206,7 @@ public class FacebookManager : MonoBehaviourSingletonPersistent<FacebookManager>
     void GetFriends()
     {
         var wwwForm = new WWWForm();
-        FB.API("YOUR_APP_ID/scores", HttpMethod.GET, AuthCallbackFriends);
+        FB.API("app/scores", HttpMethod.GET, AuthCallbackFriends);
     }
 
     void AuthCallbackFriends(IGraphResult result)
@@ -215,9 +215,10 @@ public class FacebookManager : MonoBehaviourSingletonPersistent<FacebookManager>
         {
             List<UserScore> scores = new List<UserScore>();
 
-            var results = result.ResultDictionary["data"] as List<object>;
+            object data = null;
+            var results = result.ResultDictionary != null && result.ResultDictionary.TryGetValue("data", out data) ? data as List<object> : null;
 
-            if (results.Count > 0)
+            if (results != null)
             {
                 foreach (var item in results)
                 {
@@ -229,9 +230,9 @@ public class FacebookManager : MonoBehaviourSingletonPersistent<FacebookManager>
                     score.score = System.Convert.ToDouble(thisSer["score"]);
                     scores.Add(score);
                 }
-
-                MonoBehaviourSingleton<LeaderboardManager>.Instance.CreateTableFriendsScore(scores);
             }
+
+            MonoBehaviourSingleton<LeaderboardManager>.Instance.CreateTableFriendsScore(scores);
         }
         else
         {
@@ -301,7 +302,7 @@ public class FacebookManager : MonoBehaviourSingletonPersistent<FacebookManager>
     {
         lastResponseTexture = null;
         // Some platforms return the empty string instead of null.
-        if (result.Error != null)
+        if (!string.IsNullOrEmpty(result.Error))
         {
             lastResponse = "Error Response:\n" + result.Error;
         }

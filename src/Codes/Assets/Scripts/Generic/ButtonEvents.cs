@@ -57,8 +57,11 @@ public class ButtonEvents : MonoBehaviour
 
             texture = new Texture2D(Mathf.RoundToInt(picSize.x), Mathf.RoundToInt(picSize.y), TextureFormat.RGB24, true);
 
-            texture.ReadPixels(new Rect((1200 - picSize.x) / 2, 1200 - picSize.y, picSize.x + 50, picSize.y), 0, 0);
+            texture.ReadPixels(new Rect((1200 - picSize.x) / 2, 1200 - picSize.y, picSize.x, picSize.y), 0, 0);
             texture.Apply();
+            renderPostCamera.targetTexture = null;
+            RenderTexture.active = null;
+            Destroy(newTexure);
 
             renderPostCamera.depth = -10;
             renderPostCamera.gameObject.SetActive(false);
@@ -68,6 +71,7 @@ public class ButtonEvents : MonoBehaviour
 
 
             bytes = texture.EncodeToPNG();
+            Destroy(texture);
 
             string message = clone.GetComponent<Post>().message.text;
 
@@ -120,8 +124,11 @@ public class ButtonEvents : MonoBehaviour
 
             texture = new Texture2D(Mathf.RoundToInt(picSize.x), Mathf.RoundToInt(picSize.y), TextureFormat.RGB24, true);
 
-            texture.ReadPixels(new Rect((1200 - picSize.x) / 2, 1200 - picSize.y, picSize.x + 50, picSize.y), 0, 0);
+            texture.ReadPixels(new Rect((1200 - picSize.x) / 2, 1200 - picSize.y, picSize.x, picSize.y), 0, 0);
             texture.Apply();
+            renderPostCamera.targetTexture = null;
+            RenderTexture.active = null;
+            Destroy(newTexure);
 
             renderPostCamera.depth = -10;
             renderPostCamera.gameObject.SetActive(false);
@@ -131,6 +138,7 @@ public class ButtonEvents : MonoBehaviour
 
 
             bytes = texture.EncodeToPNG();
+            Destroy(texture);
 
             string message = clone.GetComponent<Post>().message.text;
 
