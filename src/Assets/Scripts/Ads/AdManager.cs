@@ -91,15 +91,15 @@ public class AdManager : MonoBehaviourSingletonPersistent<AdManager>
 
                         for (int i = 0; i < data.list.Count; i++)
                         {
-                            JSONObject data2 = data.list[i];
+                            JSONObject value = data.list[i];
                             switch (data.keys[i])
                             {
                                 case "time":
-                                    time = Convert.ToInt32(data2.str);
+                                    time = Convert.ToInt32(value.str);
                                     Debug.Log("AdManager: Reading time: " + time);
                                     break;
                                 case "PerSession":
-                                    IntercitialPerSession = Convert.ToInt32(data2.str);
+                                    IntercitialPerSession = Convert.ToInt32(value.str);
                                     Debug.Log("AdManager: Reading Intercitial per session: " + IntercitialPerSession);
                                     break;
                             }

@@ -43,9 +43,9 @@ public class SaveGameManager : MonoBehaviourSingleton<SaveGameManager> {
         
     }
 
-    private void OnApplicationFocus(bool pauseStatus)
+    private void OnApplicationFocus(bool hasFocus)
     {
-        if (pauseStatus)
+        if (hasFocus)
         {
             Debug.Log("la app no esta en background");
             //only need if we start from opening the app

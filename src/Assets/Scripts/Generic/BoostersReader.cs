@@ -9,9 +9,9 @@ public class BoostersReader : MonoBehaviourSingleton<BoostersReader>
 
     void JSONmessageReader(string fileName)
     {
-        string dataPath = LoadFile("Boosters/" + fileName);
+        string message = LoadFile("Boosters/" + fileName);
 
-        JSONObject j = new JSONObject(dataPath);
+        JSONObject j = new JSONObject(message);
         AccessData(j.list[0]);
     }
 

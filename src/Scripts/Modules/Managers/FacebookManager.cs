@@ -223,11 +223,11 @@ public class FacebookManager : MonoBehaviourSingletonPersistent<FacebookManager>
                 foreach (var item in results)
                 {
                     var score = new UserScore();
-                    var thisSer = (Dictionary<string, object>)item;
-                    var user = (Dictionary<string, object>)thisSer["user"];
+                    var entry = (Dictionary<string, object>)item;
+                    var user = (Dictionary<string, object>)entry["user"];
                     score.ID = (string)user["id"];
                     score.name = (string)user["name"];
-                    score.score = System.Convert.ToDouble(thisSer["score"]);
+                    score.score = System.Convert.ToDouble(entry["score"]);
                     scores.Add(score);
                 }
             }

@@ -106,9 +106,9 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
         }
     }
 
-    private void OnApplicationFocus(bool pauseStatus)
+    private void OnApplicationFocus(bool hasFocus)
     {
-        if (pauseStatus)
+        if (hasFocus)
         {
             SetNewOrientation(true);
         }
