@@ -19,8 +19,7 @@ namespace Facebook.Unity.Example
 
         private void CallFBPay()
         {
-            FacebookDelegate<IPayResult> callback = new FacebookDelegate<IPayResult>(this.HandleResult);
-            FB.Canvas.Pay(this.payProduct, "purchaseitem", 1, null, null, null, null, null, callback);
+            FB.Canvas.Pay(this.payProduct, "purchaseitem", 1, null, null, null, null, null, this.HandleResult);
         }
     }
 }

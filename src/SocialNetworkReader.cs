@@ -174,10 +174,8 @@ public class SocialNetworkReader : MonoBehaviourSingleton<SocialNetworkReader> {
 
     string LoadFile( string filePath )
     {
-        string temp = string.Empty;
         TextAsset bindata = Resources.Load<TextAsset>(filePath);
-        temp = bindata.text;
-        return temp;
+        return bindata.text;
     }
 
 }

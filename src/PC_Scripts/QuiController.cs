@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class QuiController : MonoBehaviour {
 	public GameObject popup;//our options
-	public QuiController(){}
     //open/close the option box by clicking a button
     public void OpenWindows()
     {

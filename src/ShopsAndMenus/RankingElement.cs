@@ -6,7 +6,6 @@ public class RankingElement : MonoBehaviour {
 	public Image avatarImage;//avatar image
 	public Text text,score;//name+text and scores
 
-	public RankingElement(){}
 	public void Create(Gender gender, string message,string score)
     {
         if (gender == Gender.boy)

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 public class QualityControl : MonoBehaviour {
-    public QualityControl() {}
-
     void Awake()
     {
         //Lower the graphics settings by default depending on system memory

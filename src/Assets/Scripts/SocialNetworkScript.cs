@@ -198,7 +198,7 @@ public class SocialNetworkScript : MonoBehaviour
 			if (upgrade3Level > 0 && !isAutoClickRunning) {
 				Debug.Log ("Start autoclicks " + socialNetworkName);
 				isAutoClickRunning = true;
-				StartCoroutine (WaitAndClick (((float)autoClickTime)));
+				StartCoroutine (WaitAndClick ((float)autoClickTime));
 			}
 			if (upgrade3Level == 0) {
 				UpgradeLV3.text = string.Empty;
@@ -701,7 +701,7 @@ public class SocialNetworkScript : MonoBehaviour
 		yield return new WaitForSeconds (finalWaitTime);
 		if (finalWaitTime > 0) {
 			ClickerButtonAction (false);
-			StartCoroutine (WaitAndClick (((float)autoClickTime)));
+			StartCoroutine (WaitAndClick ((float)autoClickTime));
 		}
 	}
 }

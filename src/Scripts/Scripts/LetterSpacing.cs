@@ -57,7 +57,7 @@ namespace UnityEngine.UI
 				return;
 			}
 			string[] lines = textComponent.text.Split('\n');
-			float letterOffset = spacing * (float)textComponent.fontSize / 100f;
+			float letterOffset = spacing * textComponent.fontSize / 100f;
 			float alignmentFactor = 0f;
 			int glyphIndex = 0;
 			switch (textComponent.alignment)
@@ -81,7 +81,7 @@ namespace UnityEngine.UI
 			for (int j = 0; j < lines.Length; j++)
 			{
 				string line = lines[j];
-				float lineOffset = (float)(line.Length - 1) * letterOffset * alignmentFactor;
+				float lineOffset = (line.Length - 1) * letterOffset * alignmentFactor;
 				for (int i = 0; i < line.Length; i++)
 				{
 					int index1 = glyphIndex * 6;
@@ -100,7 +100,7 @@ namespace UnityEngine.UI
 					UIVertex vert4 = verts[index4];
 					UIVertex vert5 = verts[index5];
 					UIVertex vert6 = verts[index6];
-					Vector3 offset = Vector3.right * (letterOffset * (float)i - lineOffset);
+					Vector3 offset = Vector3.right * (letterOffset * i - lineOffset);
 					vert1.position += offset;
 					vert2.position += offset;
 					vert3.position += offset;

@@ -10,8 +10,6 @@ public class SaveGameManager : MonoBehaviourSingleton<SaveGameManager> {
     private readonly DateTime Jan1st1970 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
     #endregion
 
-    public SaveGameManager() {}
-
     #region MonoBehaivour Methods
     private void Update()
     {

@@ -86,12 +86,8 @@ public class BoostersReader : MonoBehaviourSingleton<BoostersReader>
 
     string LoadFile(string filePath)
     {
-        string loadFilePath = string.Empty;
-
         var textFile = Resources.Load<TextAsset>(filePath);
 
-        loadFilePath = textFile.text;
-
-        return loadFilePath;
+        return textFile.text;
     }
 }

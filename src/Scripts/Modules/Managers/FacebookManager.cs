@@ -205,7 +205,6 @@ public class FacebookManager : MonoBehaviourSingletonPersistent<FacebookManager>
 
     void GetFriends()
     {
-        var wwwForm = new WWWForm();
         FB.API("app/scores", HttpMethod.GET, AuthCallbackFriends);
     }
 
